@@ -138,7 +138,7 @@ public class MusicManager : MonoBehaviour {
         }
     }
 
-    void FadeStop(float fadeTime = 0.5f) {
+    public void FadeStop(float fadeTime = 0.5f) {
         fadeStopVolume = Volume;
 
         GameObject musicFade = Instantiate(MusicFader);
@@ -146,7 +146,7 @@ public class MusicManager : MonoBehaviour {
         MusicFadeScript.Stop(fadeTime);
     }
 
-    void FadePlay(float fadeTime = 0.5f) {
+    public void FadePlay(float fadeTime = 0.5f) {
         GameObject musicFade = Instantiate(MusicFader);
         MusicFade MusicFadeScript = musicFade.GetComponent<MusicFade>();
         MusicFadeScript.Play(fadeStopVolume, fadeTime);
@@ -172,6 +172,7 @@ public class MusicManager : MonoBehaviour {
 
 	public static void Resume() {
 		if (Instance != null) {
+			Instance._Play ();
 		}
 	}
 
