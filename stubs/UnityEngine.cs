@@ -143,7 +143,7 @@ public static class Resources {
 		return prefab;
 	}
 
-	public static T Load<T>(string path) where T : Object => (Load(path) as GameObject)?.GetComponent<T>();
+	public static T Load<T>(string path) where T : Object => ((GameObject)Load(path)).GetComponent<T>();
 }
 
 // The engine's part, which no script calls.
