@@ -39,7 +39,7 @@ public class SoundPlayer : MonoBehaviour
         if (instance != null) {
             // Each sound gets its own copy of the prefab, so overlapping sounds don't cut each
             // other off.
-            SoundPlayer player = Instantiate(SoundPlayer.instance) as SoundPlayer;
+            SoundPlayer player = Instantiate(instance);
             player.Clip = sound;
             player.Volume = volume;
             player.Play();
@@ -49,7 +49,7 @@ public class SoundPlayer : MonoBehaviour
     public static void PlaySound(AudioClip sound, float delay, float volume = 1.0f) {
         SoundPlayer instance = Create();
         if (instance != null) {
-            SoundPlayer player = Instantiate(SoundPlayer.instance) as SoundPlayer;
+            SoundPlayer player = Instantiate(instance);
             player.Clip = sound;
             player.Volume = volume;
             player.Delay = delay;
