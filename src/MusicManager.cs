@@ -142,14 +142,12 @@ public class MusicManager : MonoBehaviour {
         fadeStopVolume = Volume;
 
         GameObject musicFade = Instantiate(MusicFader);
-        MusicFade MusicFadeScript = musicFade.GetComponent<MusicFade>();
-        MusicFadeScript.Stop(fadeTime);
+        musicFade.GetComponent<MusicFade>().Stop(fadeTime);
     }
 
     public void FadePlay(float fadeTime = 0.5f) {
         GameObject musicFade = Instantiate(MusicFader);
-        MusicFade MusicFadeScript = musicFade.GetComponent<MusicFade>();
-        MusicFadeScript.Play(fadeStopVolume, fadeTime);
+        musicFade.GetComponent<MusicFade>().Play(fadeStopVolume, fadeTime);
     }
 
     public static void Play() {
